@@ -135,6 +135,16 @@ namespace ExcelCsvToVCard
         }
     }
 
+    /// <summary>The contacts app an export is shaped for. Outlook comes first: it is the default.</summary>
+    public enum VCardCompatibilityFamily
+    {
+        Outlook,
+        GoogleContacts,
+        Android,
+        IPhone,
+        MacICloud
+    }
+
     /// <summary>
     /// Picks the vCard version and a log display name for the target contacts app.
     /// Outlook gets vCard 2.1, Mac / iCloud gets 4.0, all others get 3.0.

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Diagnostics.Eventing.Reader;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -373,11 +374,11 @@ namespace ExcelCsvToVCard
         {
             Encoding enc = Program.CsvReadingEncoding ?? Program.GetCsvEncoding();
             string delimStr = string.IsNullOrEmpty(Program.CsvDelimiterString) ? "," : Program.CsvDelimiterString;
-            CsvConfiguration config = new CsvConfiguration()
+            CsvConfiguration config = new CsvConfiguration(CultureInfo.InvariantCulture)
             {
                 HasHeaderRecord = Program.CsvFirstRowIsHeader,
-                IgnoreQuotes = false,
-                TrimFields = true,
+                Mode = CsvMode.RFC4180,
+                TrimOptions = TrimOptions.Trim,
                 Delimiter = delimStr
             };
 
@@ -391,7 +392,8 @@ namespace ExcelCsvToVCard
                     {
                         if (!isHeaderRead)
                         {
-                            foreach (string header in csv.FieldHeaders)
+                            csv.ReadHeader();
+                            foreach (string header in csv.HeaderRecord)
                             {
                                 string clean = (header ?? string.Empty).Trim();
                                 if (string.IsNullOrEmpty(clean))
@@ -403,6 +405,7 @@ namespace ExcelCsvToVCard
                                 Program.dtt.Columns.Add(name);
                             }
                             isHeaderRead = true;
+                            continue;
                         }
 
                         DataRow dRow = Program.dtt.NewRow();
@@ -774,6 +777,7 @@ namespace ExcelCsvToVCard
                 if (!col.Visible)
                 {
                     col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+                    col.MinimumWidth = 2;
                     col.Width = 2;
                 }
             }
@@ -1298,6 +1302,7 @@ namespace ExcelCsvToVCard
                 if (!col.Visible)
                 {
                     col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+                    col.MinimumWidth = 2;
                     col.Width = 2;
                 }
             }

@@ -65,4 +65,14 @@ namespace ExcelCsvToVCard
         public List<CustomFieldEntry> CustomFieldEntries { get; set; }
 
     }
+
+    /// <summary>A custom X- field value of one contact, with the mapping's type and multi-value settings.</summary>
+    public class CustomFieldEntry
+    {
+        public string FieldName { get; set; }
+        public string Value { get; set; }
+        public string FieldType { get; set; }
+        public bool AllowMultiple { get; set; }
+        public string Separator { get; set; }
+    }
 }
