@@ -253,7 +253,7 @@ public partial class ExportForm : Form
             logFile = string.Empty;
             if (_exportWriteLogFile)
             {
-                logFile = OutputLocationLogs + "\\LogFile" + Guid.NewGuid().ToString().Substring(0, 3) + ".txt";
+                logFile = Path.Combine(OutputLocationLogs, "LogFile" + Guid.NewGuid().ToString().Substring(0, 3) + ".txt");
                 logFile = logFile.Replace("\\\\", "\\");
                 try { File.WriteAllText(logFile, "Start Logging...", VCardLineFolder.Utf8NoBom); }
                 catch { }
