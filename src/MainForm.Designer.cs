@@ -896,6 +896,7 @@ namespace ExcelCsvToVCard
             this.dataGridView1.Size = new System.Drawing.Size(729, 399);
             this.dataGridView1.TabIndex = 151;
             this.dataGridView1.CellClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridView1_CellClick);
+            this.dataGridView1.CurrentCellDirtyStateChanged += new System.EventHandler(this.dataGridView1_CurrentCellDirtyStateChanged);
             // 
             // splitterMapping
             // 

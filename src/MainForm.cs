@@ -793,6 +793,8 @@ namespace ExcelCsvToVCard
             dataGridView1.DataError += dataGridView1_DataError;
             dataGridView1.CellPainting -= DataGridView1_CellPainting_VCardDropdownCue;
             dataGridView1.CellPainting += DataGridView1_CellPainting_VCardDropdownCue;
+            Program.tempFromText = true;
+            Program.updateHeadersDataGridView(dataGridView1);
         }
 
         /// <summary>
@@ -1654,6 +1656,8 @@ namespace ExcelCsvToVCard
             {
                 Program.setAllControls(t);
             }
+            Program.tempFromText = true;
+            Program.updateHeadersDataGridView(dataGridView1);
 
             Program.pickFromTag = true;
         }
