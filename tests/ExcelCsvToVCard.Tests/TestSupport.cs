@@ -28,6 +28,9 @@ namespace ExcelCsvToVCard.Tests
             Program.selectedSheet = string.Empty;
             Program.ExcelFileName = string.Empty;
             Program.language_Text = "english";
+            Program.pickFromTag = false;
+            Program.tempFromText = false;
+            LanguageLoader.languageDictionaries.Clear();
             Program.isDemo = true;
             ExportPreferences.Current.ApplyFactoryDefaults();
         }
