@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -18,6 +19,46 @@ namespace ExcelCsvToVCard.Tests
         private static string[] ColumnNames()
         {
             return Program.dtt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
+        }
+
+        private static MainForm LoadedMainForm(string csvPath)
+        {
+            MainForm form = new MainForm();
+            _ = form.Handle;
+            TestSupport.Call(form, "Form1_Load", form, EventArgs.Empty);
+            Program.ExcelFileName = csvPath;
+            TestSupport.Call(form, "OpenFile");
+            return form;
+        }
+
+        private static string WriteCsv(string text)
+        {
+            string path = Path.Combine(TestSupport.NewTempDir(), "contacts.csv");
+            File.WriteAllText(path, text);
+            return path;
+        }
+
+        [Fact]
+        public void StartShowsMainWindowAndOpenFileDialog()
+        {
+            // Not disposed: disposing a loaded main window refreshes its right tabs half torn down.
+            MainForm form = new MainForm();
+            {
+                _ = form.Handle;
+                TestSupport.Call(form, "Form1_Load", form, EventArgs.Empty);
+                Timer browseTimer = TestSupport.Get<Timer>(form, "timer1");
+
+                Assert.Equal("Bellano Excel to Vcard Converter - Trial Version 7.0", form.Text);
+                Assert.Equal(new[] { "InputField", "VCardField", "IsCustom", "CustomFieldType", "AllowMultiple", "Separator" },
+                    TestSupport.Get<DataGridView>(form, "dataGridView1").Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+                Application.DoEvents();
+                Assert.True(browseTimer.Enabled);
+
+                browseTimer.Enabled = false;
+                TestSupport.Call(form, "btnAddFile_Click", null, EventArgs.Empty);
+                Assert.True(browseTimer.Enabled);
+                browseTimer.Enabled = false;
+            }
         }
 
         [Fact]
@@ -97,6 +138,159 @@ namespace ExcelCsvToVCard.Tests
                     "BEGIN:VCARD", "VERSION:3.0", "N:Berg;Anna;;;", "FN:Anna Berg", "ORG:Nordic\\, AB",
                     "TEL;TYPE=CELL:555-0100", "EMAIL;TYPE=INTERNET:anna@example.com", "BDAY:1980-04-02", "END:VCARD"
                 }, File.ReadAllLines(contact.FileName));
+            }
+        }
+
+        private static string PreviewValue(MainForm form, string field)
+        {
+            return TestSupport.Get<DataGridView>(form, "dataGridViewContactPreview").Rows.Cast<DataGridViewRow>()
+                .Where(r => Convert.ToString(r.Cells[0].Value) == field).Select(r => Convert.ToString(r.Cells[1].Value)).Single();
+        }
+
+        [Fact]
+        public void MapFields()
+        {
+            MainForm form = LoadedMainForm(WriteCsv("Name,Phone2,Company,GST No\nAnna Berg,555-0100,Nordic AB,27AAA\n"));
+            Assert.Equal("Nordic AB", PreviewValue(form, "Company"));
+
+            TestSupport.Get<ListBox>(form, "lstInputFields").SelectedItem = "Company";
+            TestSupport.Get<ListBox>(form, "lstVCardFields").SelectedItem = "Notes";
+            TestSupport.Call(form, "ApplySelectedMapping");
+
+            Type configType = typeof(MainForm).GetNestedType("CustomFieldConfig", System.Reflection.BindingFlags.NonPublic);
+            object config = Activator.CreateInstance(configType);
+            configType.GetProperty("FieldName").SetValue(config, TestSupport.Call(form, "NormalizeCustomFieldName", "gst number"));
+            configType.GetProperty("FieldType").SetValue(config, "Text");
+            configType.GetProperty("AllowMultiple").SetValue(config, true);
+            configType.GetProperty("Separator").SetValue(config, ";");
+            DataGridViewRow gstRow = TestSupport.Get<DataGridView>(form, "dataGridView1").Rows[3];
+            TestSupport.Call(form, "ApplyCustomConfigToRow", gstRow, config);
+            TestSupport.Call(form, "CommitMappingsFromGrid");
+
+            Assert.Equal(new[] { "Name>FullName", "Phone2>OtherPhone", "Company>Notes", "GST No>X-GST-NUMBER" },
+                Program.lstMapping.Select(m => m.ExcelColumn + ">" + m.VCardColumn));
+            MappingClass custom = Program.lstMapping[3];
+            Assert.True(custom.IsCustom && custom.AllowMultiple && custom.Separator == ";");
+            Assert.Equal("-", PreviewValue(form, "Company"));
+            Assert.Equal("555-0100", PreviewValue(form, "Other phone"));
+            Assert.Equal("27AAA", PreviewValue(form, "X-GST-NUMBER"));
+            Assert.Contains("Custom Fields: 1", TestSupport.Get<Label>(form, "lblInfoRequired").Text);
+        }
+
+        [Fact]
+        public void PreviewListsAndFiltersContacts()
+        {
+            Program.dtt.Columns.Add("Name");
+            Program.dtt.Columns.Add("Email");
+            Program.dtt.Columns.Add("Notes");
+            Program.dtt.Rows.Add("Anna Berg", "anna@example.com", "x");
+            Program.dtt.Rows.Add("Carl Dahl", "carl@example.com", "y");
+            Program.dtt.Rows.Add("Carl Dahl", "carl@example.com", "y");
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Name", VCardColumn = "FullName" });
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Email", VCardColumn = "EmailAddress" });
+            using (Preview preview = new Preview())
+            {
+                TestSupport.Call(preview, "BindData");
+                DataView view = TestSupport.Get<DataView>(preview, "previewView");
+                Assert.Equal(new[] { "FullName", "EmailAddress" }, view.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+                Assert.Equal("Anna Berg", view[0]["FullName"]);
+
+                TestSupport.Get<TextBox>(preview, "txtSearch").Text = "ANNA@";
+
+                Assert.Single(view.Cast<DataRowView>());
+                Assert.Equal("Total Rows: 3 | Showing: 1 | Mapped Fields: 2 | Unmapped Fields: 1 | Duplicate Found: 1",
+                    TestSupport.Get<Label>(preview, "lblStats").Text);
+            }
+        }
+
+        [Fact]
+        public void ExportVcfAppliesRowRulesAndTrialLimit()
+        {
+            string dir = TestSupport.NewTempDir();
+            Program.ExcelFileName = Path.Combine(dir, "contacts.csv");
+            Program.dtt.Columns.Add("Name");
+            Program.dtt.Columns.Add("Email");
+            Program.dtt.Rows.Add("Anna Berg", "anna@example.com, anna2@example.com");
+            Program.dtt.Rows.Add("Anna Again", "anna@example.com");
+            Program.dtt.Rows.Add("", "");
+            Program.dtt.Rows.Add("Carl Dahl", "carl-at-example");
+            for (int i = 4; i < 14; i++)
+                Program.dtt.Rows.Add("Person " + i, "p" + i + "@example.com");
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Name", VCardColumn = "FullName" });
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Email", VCardColumn = "EmailAddress" });
+
+            using (ExportForm form = new ExportForm())
+            {
+                // A single .vcf into a folder that does not exist: the rows are exported into memory,
+                // then writing the file fails, so the export ends before its closing message box.
+                TestSupport.Get<TextBox>(form, "txtOutput").Text = Path.Combine(dir, "missing");
+                TestSupport.Set(form, "SpecialFolder", dir + Path.DirectorySeparatorChar);
+                TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
+                for (int wait = 0; wait < 200 && !AppLogger.ReadCurrentLog().Contains("Export failed"); wait++)
+                    System.Threading.Thread.Sleep(50);
+
+                string vcards = TestSupport.Get<StringBuilder>(form, "sbSingleVCard").ToString();
+                Assert.Equal(new[] { "Anna Berg", "Person 4", "Person 5", "Person 6", "Person 7", "Person 8", "Person 9" },
+                    vcards.Split('\n').Where(l => l.StartsWith("FN:")).Select(l => l.Substring(3).Trim()));
+                Assert.Contains("EMAIL;TYPE=INTERNET:anna2@example.com", vcards);
+                Assert.Contains("VERSION:3.0", vcards);
+            }
+        }
+
+        [Fact]
+        public void AdvancedSettingsOkAppliesOptions()
+        {
+            using (ExportForm owner = new ExportForm())
+            using (ExportAdvancedSettingsForm form = new ExportAdvancedSettingsForm(owner))
+            {
+                TestSupport.Call(form, "OnFormShown", form, EventArgs.Empty);
+                TestSupport.Get<CheckBox>(form, "_chkLineFold").Checked = false;
+                TestSupport.Get<RadioButton>(form, "_rbSeparate").Checked = true;
+                TestSupport.Get<ComboBox>(form, "_cmbDuplicate").SelectedIndex = 1;
+                TestSupport.Get<CheckBox>(form, "_chkOverrideVcard").Checked = true;
+                TestSupport.Get<RadioButton>(form, "_rbVer40").Checked = true;
+                Button ok = form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK");
+
+                TestSupport.Call(ok, "OnClick", EventArgs.Empty);
+
+                ExportPreferences p = ExportPreferences.Current;
+                Assert.False(p.VCardLineFolding);
+                Assert.False(p.SingleVcfFile);
+                Assert.Equal("Replace", p.DuplicateHandling);
+                Assert.Equal("4.0", p.GetEffectiveVCardVersion());
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void LogsShowCurrentAndPreviousRunAndClear()
+        {
+            AppLogger.Initialize();
+            AppLogger.Info("first run");
+            AppLogger.Initialize();
+            AppLogger.Info("second run");
+            using (LogViewerForm form = new LogViewerForm())
+            {
+                TextBox text = TestSupport.Get<TextBox>(form, "txtLogContent");
+                Assert.Contains("second run", text.Text);
+                Assert.DoesNotContain("first run", text.Text);
+
+                TestSupport.Call(form, "LoadPreviousLog");
+                Assert.Contains("first run", text.Text);
+
+                TestSupport.Call(form, "LoadCurrentLog");
+                TestSupport.Call(form, "BtnClear_Click", null, EventArgs.Empty);
+                Assert.Equal("Current log cleared.", text.Text);
+                Assert.Equal(string.Empty, AppLogger.ReadCurrentLog());
+            }
+        }
+
+        [Fact]
+        public void AboutShowsTrialVersion()
+        {
+            using (About about = new About())
+            {
+                Assert.Contains(about.Controls.Cast<Control>(), c => c.Text == "Trial Version 7.0");
             }
         }
     }
