@@ -402,7 +402,7 @@ namespace ExcelCsvToVCard
                     return System.Text.Encoding.Unicode;
             }
 
-            return System.Text.Encoding.Default;
+            return System.Text.Encoding.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage);
         }
 
         [STAThread]

@@ -32,6 +32,7 @@ namespace ExcelCsvToVCard.Tests
             Program.tempFromText = false;
             LanguageLoader.languageDictionaries.Clear();
             Program.isDemo = true;
+            Program.CsvUseAutoDelimiterDetect = true;
             ExportPreferences.Current.ApplyFactoryDefaults();
         }
 
