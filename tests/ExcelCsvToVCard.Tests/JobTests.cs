@@ -203,6 +203,21 @@ namespace ExcelCsvToVCard.Tests
             }
         }
 
+        /// <summary>
+        /// Exports a single .vcf into a folder that does not exist: the rows are exported into memory,
+        /// then writing the file fails, so the export ends before its closing message box.
+        /// </summary>
+        private static string ExportIntoMissingFolder(ExportForm form, string dir)
+        {
+            AppLogger.ClearCurrentLog();
+            TestSupport.Get<TextBox>(form, "txtOutput").Text = Path.Combine(dir, "missing");
+            TestSupport.Set(form, "SpecialFolder", dir + Path.DirectorySeparatorChar);
+            TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
+            for (int wait = 0; wait < 200 && !AppLogger.ReadCurrentLog().Contains("Export failed"); wait++)
+                System.Threading.Thread.Sleep(50);
+            return TestSupport.Get<StringBuilder>(form, "sbSingleVCard").ToString();
+        }
+
         [Fact]
         public void ExportVcfAppliesRowRulesAndTrialLimit()
         {
@@ -221,15 +236,8 @@ namespace ExcelCsvToVCard.Tests
 
             using (ExportForm form = new ExportForm())
             {
-                // A single .vcf into a folder that does not exist: the rows are exported into memory,
-                // then writing the file fails, so the export ends before its closing message box.
-                TestSupport.Get<TextBox>(form, "txtOutput").Text = Path.Combine(dir, "missing");
-                TestSupport.Set(form, "SpecialFolder", dir + Path.DirectorySeparatorChar);
-                TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
-                for (int wait = 0; wait < 200 && !AppLogger.ReadCurrentLog().Contains("Export failed"); wait++)
-                    System.Threading.Thread.Sleep(50);
+                string vcards = ExportIntoMissingFolder(form, dir);
 
-                string vcards = TestSupport.Get<StringBuilder>(form, "sbSingleVCard").ToString();
                 Assert.Equal(new[] { "Anna Berg", "Person 4", "Person 5", "Person 6", "Person 7", "Person 8", "Person 9" },
                     vcards.Split('\n').Where(l => l.StartsWith("FN:")).Select(l => l.Substring(3).Trim()));
                 Assert.Contains("EMAIL;TYPE=INTERNET:anna2@example.com", vcards);
@@ -259,6 +267,23 @@ namespace ExcelCsvToVCard.Tests
                 Assert.Equal("Replace", p.DuplicateHandling);
                 Assert.Equal("4.0", p.GetEffectiveVCardVersion());
                 Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+        }
+
+        [Fact]
+        public void SheetPickerSwitchesExportedWorksheet()
+        {
+            Program.ExcelFileName = TestSupport.DataFile("contacts.xls");
+            Assert.True(Program.TryLoadExcelWorksheet(Program.ExcelFileName, "Contacts"));
+            Program.sheetNames = new System.Collections.Generic.List<string> { "Contacts", "Other" };
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Name", VCardColumn = "FullName" });
+            ExportPreferences.Current.LastSelectedExcelSheet = "Other";
+            using (ExportForm form = new ExportForm())
+            {
+                string vcards = ExportIntoMissingFolder(form, TestSupport.NewTempDir());
+
+                Assert.Equal("Other", Program.selectedSheet);
+                Assert.Contains("FN:Otto", vcards);
             }
         }
 
