@@ -21,11 +21,23 @@ namespace ExcelCsvToVCard.Tests
             return Program.dtt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray();
         }
 
-        private static MainForm LoadedMainForm(string csvPath)
+        /// <summary>
+        /// The main window after its Load, with the start-up action that Load queues already run.
+        /// Not disposed: disposing a loaded main window refreshes its right tabs half torn down.
+        /// </summary>
+        private static MainForm StartedMainForm()
         {
             MainForm form = new MainForm();
             _ = form.Handle;
             TestSupport.Call(form, "Form1_Load", form, EventArgs.Empty);
+            Application.DoEvents();
+            return form;
+        }
+
+        private static MainForm LoadedMainForm(string csvPath)
+        {
+            MainForm form = StartedMainForm();
+            TestSupport.Get<Timer>(form, "timer1").Enabled = false;
             Program.ExcelFileName = csvPath;
             TestSupport.Call(form, "OpenFile");
             return form;
@@ -41,24 +53,18 @@ namespace ExcelCsvToVCard.Tests
         [Fact]
         public void StartShowsMainWindowAndOpenFileDialog()
         {
-            // Not disposed: disposing a loaded main window refreshes its right tabs half torn down.
-            MainForm form = new MainForm();
-            {
-                _ = form.Handle;
-                TestSupport.Call(form, "Form1_Load", form, EventArgs.Empty);
-                Timer browseTimer = TestSupport.Get<Timer>(form, "timer1");
+            MainForm form = StartedMainForm();
+            Timer browseTimer = TestSupport.Get<Timer>(form, "timer1");
 
-                Assert.Equal("Bellano Excel to Vcard Converter - Trial Version 7.0", form.Text);
-                Assert.Equal(new[] { "InputField", "VCardField", "IsCustom", "CustomFieldType", "AllowMultiple", "Separator" },
-                    TestSupport.Get<DataGridView>(form, "dataGridView1").Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
-                Application.DoEvents();
-                Assert.True(browseTimer.Enabled);
+            Assert.Equal("Bellano Excel to Vcard Converter - Trial Version 7.0", form.Text);
+            Assert.Equal(new[] { "InputField", "VCardField", "IsCustom", "CustomFieldType", "AllowMultiple", "Separator" },
+                TestSupport.Get<DataGridView>(form, "dataGridView1").Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            Assert.True(browseTimer.Enabled);
 
-                browseTimer.Enabled = false;
-                TestSupport.Call(form, "btnAddFile_Click", null, EventArgs.Empty);
-                Assert.True(browseTimer.Enabled);
-                browseTimer.Enabled = false;
-            }
+            browseTimer.Enabled = false;
+            TestSupport.Call(form, "btnAddFile_Click", null, EventArgs.Empty);
+            Assert.True(browseTimer.Enabled);
+            browseTimer.Enabled = false;
         }
 
         [Fact]
