@@ -44,10 +44,10 @@ namespace Excel
             do
             {
                 DataTable table = new DataTable(_reader.Name);
-                bool first = true;
+                bool headerPending = IsFirstRowAsColumnNames;
                 while (_reader.Read())
                 {
-                    if (first && IsFirstRowAsColumnNames)
+                    if (headerPending)
                     {
                         for (int i = 0; i < _reader.FieldCount; i++)
                         {
@@ -57,10 +57,9 @@ namespace Excel
                                 unique = name + "_" + n;
                             table.Columns.Add(unique.Length > 0 ? unique : null, typeof(object));
                         }
-                        first = false;
+                        headerPending = false;
                         continue;
                     }
-                    first = false;
                     while (table.Columns.Count < _reader.FieldCount)
                         table.Columns.Add(null, typeof(object));
                     object[] values = new object[table.Columns.Count];
