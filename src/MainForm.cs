@@ -1658,6 +1658,8 @@ namespace ExcelCsvToVCard
             }
             Program.tempFromText = true;
             Program.updateHeadersDataGridView(dataGridView1);
+            if (!string.IsNullOrWhiteSpace(Program.ExcelFileName))
+                UpdateTopDataSummary();
 
             Program.pickFromTag = true;
         }

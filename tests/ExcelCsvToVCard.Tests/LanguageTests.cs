@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -28,6 +29,22 @@ namespace ExcelCsvToVCard.Tests
             }
             Assert.Equal("Datei öffnen", LanguageLoader.returnLanguageText("open file"));
             Assert.Equal("No such text", LanguageLoader.returnLanguageText("No such text"));
+
+            // The main window switches when the dialog closes, before a file is loaded; later the Language menu switches again.
+            using (MainForm main = new MainForm())
+            {
+                TestSupport.Call(main, "ChangeLanguage");
+                Program.ExcelFileName = Path.Combine(TestSupport.NewTempDir(), "contacts.csv");
+                File.WriteAllText(Program.ExcelFileName, "Name;Email\nAnna Berg;anna@example.com\n");
+                TestSupport.Call(main, "OpenFile");
+                ToolStripItem french = TestSupport.Get<ToolStripDropDownButton>(main, "toolStripDropDownButton1").DropDownItems
+                    .Cast<ToolStripItem>().Single(i => i.Text == "French");
+                french.PerformClick();
+
+                Assert.Equal("Ouvrir un fichier", TestSupport.Get<ToolStripButton>(main, "btnAddFile").Text);
+                Assert.Equal("File: contacts.csv", TestSupport.Get<Label>(main, "lblExcelFile").Text);
+                Assert.Contains("Rows: 1 |", TestSupport.Get<Label>(main, "lblDataStats").Text);
+            }
         }
 
         [Fact]
