@@ -536,21 +536,25 @@ namespace ExcelCsvToVCard
             p.Controls.Add(_cmbDateFmt);
             y += 40;
 
-            _rbNameFirstLast = new RadioButton { Text = "Name: First Last", Location = new Point(12, y), AutoSize = true, Checked = true };
+            Panel namePanel = new Panel { Location = new Point(0, y), Size = new Size(640, 52) };
+            _rbNameFirstLast = new RadioButton { Text = "Name: First Last", Location = new Point(12, 0), AutoSize = true, Checked = true };
             y += 28;
-            _rbNameLastFirst = new RadioButton { Text = "Name: Last, First", Location = new Point(12, y), AutoSize = true };
-            p.Controls.Add(_rbNameFirstLast);
-            p.Controls.Add(_rbNameLastFirst);
+            _rbNameLastFirst = new RadioButton { Text = "Name: Last, First", Location = new Point(12, 28), AutoSize = true };
+            namePanel.Controls.Add(_rbNameFirstLast);
+            namePanel.Controls.Add(_rbNameLastFirst);
+            p.Controls.Add(namePanel);
             y += 36;
 
             _chkCombineNames = AddCheck(p, "Auto create Full Name from First + Last when empty", 12, ref y);
 
             y += 8;
-            _rbEmptySkip = new RadioButton { Text = "If field empty: skip line", Location = new Point(12, y), AutoSize = true, Checked = true };
+            Panel emptyPanel = new Panel { Location = new Point(0, y), Size = new Size(640, 52) };
+            _rbEmptySkip = new RadioButton { Text = "If field empty: skip line", Location = new Point(12, 0), AutoSize = true, Checked = true };
             y += 28;
-            _rbEmptyWrite = new RadioButton { Text = "If field empty: write empty property", Location = new Point(12, y), AutoSize = true };
-            p.Controls.Add(_rbEmptySkip);
-            p.Controls.Add(_rbEmptyWrite);
+            _rbEmptyWrite = new RadioButton { Text = "If field empty: write empty property", Location = new Point(12, 28), AutoSize = true };
+            emptyPanel.Controls.Add(_rbEmptySkip);
+            emptyPanel.Controls.Add(_rbEmptyWrite);
+            p.Controls.Add(emptyPanel);
         }
 
         private void BuildReportTab()

@@ -736,9 +736,9 @@ namespace ExcelCsvToVCard
             // 
             // panel1
             // 
+            this.panel1.Controls.Add(this.dataGridView1);
             this.panel1.Controls.Add(this.splitterRight);
             this.panel1.Controls.Add(this.panelRightTabs);
-            this.panel1.Controls.Add(this.dataGridView1);
             this.panel1.Controls.Add(this.splitterMapping);
             this.panel1.Controls.Add(this.groupBox1);
             this.panel1.Dock = System.Windows.Forms.DockStyle.Fill;

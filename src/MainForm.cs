@@ -409,7 +409,7 @@ namespace ExcelCsvToVCard
                         }
 
                         DataRow dRow = Program.dtt.NewRow();
-                        for (int i = 0; i < Program.dtt.Columns.Count; i++)
+                        for (int i = 0; i < Program.dtt.Columns.Count && i < csv.Parser.Count; i++)
                         {
                             dRow[i] = csv.GetField(i);
                         }
@@ -428,7 +428,7 @@ namespace ExcelCsvToVCard
                         }
 
                         DataRow dRow = Program.dtt.NewRow();
-                        for (int i = 0; i < Program.dtt.Columns.Count; i++)
+                        for (int i = 0; i < Program.dtt.Columns.Count && i < csv.Parser.Count; i++)
                         {
                             dRow[i] = csv.GetField(i);
                         }
@@ -1553,9 +1553,8 @@ namespace ExcelCsvToVCard
 
             if (dataGridView2 != null && dataGridView2.CurrentRow != null)
             {
-                int index = dataGridView2.CurrentRow.Index;
-                if (index >= 0 && index < Program.dtt.Rows.Count)
-                    return Program.dtt.Rows[index];
+                if (dataGridView2.CurrentRow.DataBoundItem is DataRowView view && view.Row.Table == Program.dtt)
+                    return view.Row;
             }
 
             return Program.dtt.Rows[0];

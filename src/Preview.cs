@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -99,7 +100,7 @@ namespace ExcelCsvToVCard
                     string excelColName = Convert.ToString(Program.dtt.Columns[j].ColumnName);
                     string vCardColumn = GetMappingColumn(excelColName);
 
-                    if (vCardColumn != string.Empty)
+                    if (vCardColumn != string.Empty && !dt.Columns.Contains(vCardColumn))
                     {
                         dt.Columns.Add(vCardColumn, typeof(string));
                     }
@@ -134,7 +135,7 @@ namespace ExcelCsvToVCard
         {
             if (previewView == null) return;
 
-            string term = txtSearch.Text.Trim().Replace("'", "''");
+            string term = Regex.Replace(txtSearch.Text.Trim(), @"[\[\]*%]", "[$0]").Replace("'", "''");
             if (string.IsNullOrEmpty(term))
             {
                 previewView.RowFilter = string.Empty;

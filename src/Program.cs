@@ -267,7 +267,7 @@ namespace ExcelCsvToVCard
                         item.Tag = item.HeaderText.ToString();
                     item.HeaderText = LanguageLoader.returnLanguageText(item.HeaderText.ToString());
                 }
-                else
+                else if (item.Tag != null)
                     item.HeaderText = LanguageLoader.returnLanguageText(item.Tag.ToString());
             }  
         }

@@ -121,6 +121,7 @@ public partial class ExportForm : Form
     private void ApplyPreferencesToMainUi()
     {
         var p = ExportPreferences.Current;
+        string outputFolder = p.OutputFolder;
         if (!p.OverrideVCardVersion)
             p.VCardVersion = VCardExportTargeting.RecommendedVersion(p.CompatibilityFamily);
         switch (p.CompatibilityFamily)
@@ -141,7 +142,7 @@ public partial class ExportForm : Form
                 rbCompatGoogle.Checked = true;
                 break;
         }
-        if (txtOutput != null) txtOutput.Text = p.OutputFolder ?? string.Empty;
+        if (txtOutput != null) txtOutput.Text = outputFolder ?? string.Empty;
         Program.CsvUseAutoDelimiterDetect = p.CsvDelimiterAutoDetect;
         UpdateVCardVersionLabel();
     }

@@ -65,13 +65,15 @@ namespace ExcelCsvToVCard.Tests
             TestSupport.Call(form, "btnAddFile_Click", null, EventArgs.Empty);
             Assert.True(browseTimer.Enabled);
             browseTimer.Enabled = false;
+            Assert.Equal(TestSupport.Get<Splitter>(form, "splitterRight").Left,
+                TestSupport.Get<DataGridView>(form, "dataGridView1").Right);
         }
 
         [Fact]
         public void OpenCsvFile()
         {
             string path = Path.Combine(TestSupport.NewTempDir(), "people.csv");
-            File.WriteAllText(path, "Name;Email;Mobile\n\"Berg; Anna\";anna@example.com;555-0100\nCarl Dahl;carl@example.com;555-0101\n", new UTF8Encoding(true));
+            File.WriteAllText(path, "Name;Email;Mobile\n\"Berg; Anna\";anna@example.com;555-0100\nCarl Dahl;carl@example.com\n", new UTF8Encoding(true));
             Program.ExcelFileName = path;
             using (MainForm form = new MainForm())
             {
@@ -82,6 +84,13 @@ namespace ExcelCsvToVCard.Tests
                 Assert.Contains(Program.lstMapping, m => m.ExcelColumn == "Email" && m.VCardColumn == "EmailAddress");
                 Assert.Equal("Delimiter: Semicolon | Encoding: UTF-8 (BOM) | Header: Yes | Rows: 2 | Mapped: 3 | Unmapped: 0 | Duplicates: 0",
                     TestSupport.Get<Label>(form, "lblDataStats").Text);
+                Assert.Equal(DBNull.Value, Program.dtt.Rows[1]["Mobile"]);
+
+                ExportPreferences.Current.FirstRowHeader = false;
+                TestSupport.Call(form, "OpenFile");
+
+                Assert.Equal(new[] { "Column 1", "Column 2", "Column 3" }, ColumnNames());
+                Assert.Equal(new object[] { "Carl Dahl", "carl@example.com", DBNull.Value }, Program.dtt.Rows[2].ItemArray);
             }
         }
 
@@ -156,7 +165,7 @@ namespace ExcelCsvToVCard.Tests
         [Fact]
         public void MapFields()
         {
-            MainForm form = LoadedMainForm(WriteCsv("Name,Phone2,Company,GST No\nAnna Berg,555-0100,Nordic AB,27AAA\n"));
+            MainForm form = LoadedMainForm(WriteCsv("Name,Phone2,Company,GST No\nAnna Berg,555-0100,Nordic AB,27AAA\nCarl Dahl,555-0101,Dahl Co,27BBB\n"));
             Assert.Equal("Nordic AB", PreviewValue(form, "Company"));
 
             TestSupport.Get<ListBox>(form, "lstInputFields").SelectedItem = "Company";
@@ -181,17 +190,27 @@ namespace ExcelCsvToVCard.Tests
             Assert.Equal("555-0100", PreviewValue(form, "Other phone"));
             Assert.Equal("27AAA", PreviewValue(form, "X-GST-NUMBER"));
             Assert.Contains("Custom Fields: 1", TestSupport.Get<Label>(form, "lblInfoRequired").Text);
+
+            DataGridView source = TestSupport.Get<DataGridView>(form, "dataGridView2");
+            source.Sort(source.Columns["Name"], System.ComponentModel.ListSortDirection.Descending);
+            foreach (string name in new[] { "Carl Dahl", "Anna Berg" })
+            {
+                source.CurrentCell = source.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells["Name"].Value) == name).Cells[0];
+                Assert.Equal(name, PreviewValue(form, "Name"));
+            }
         }
 
         [Fact]
         public void PreviewListsAndFiltersContacts()
         {
+            Program.dtt.Columns.Add("Alias");
             Program.dtt.Columns.Add("Name");
             Program.dtt.Columns.Add("Email");
             Program.dtt.Columns.Add("Notes");
-            Program.dtt.Rows.Add("Anna Berg", "anna@example.com", "x");
-            Program.dtt.Rows.Add("Carl Dahl", "carl@example.com", "y");
-            Program.dtt.Rows.Add("Carl Dahl", "carl@example.com", "y");
+            Program.dtt.Rows.Add("", "Anna Berg [VIP]", "anna@example.com", "x");
+            Program.dtt.Rows.Add("", "Carl Dahl", "carl@example.com", "y");
+            Program.dtt.Rows.Add("", "Carl Dahl", "carl@example.com", "y");
+            Program.lstMapping.Add(new MappingClass { ExcelColumn = "Alias", VCardColumn = "FullName" });
             Program.lstMapping.Add(new MappingClass { ExcelColumn = "Name", VCardColumn = "FullName" });
             Program.lstMapping.Add(new MappingClass { ExcelColumn = "Email", VCardColumn = "EmailAddress" });
             using (Preview preview = new Preview())
@@ -199,13 +218,16 @@ namespace ExcelCsvToVCard.Tests
                 TestSupport.Call(preview, "BindData");
                 DataView view = TestSupport.Get<DataView>(preview, "previewView");
                 Assert.Equal(new[] { "FullName", "EmailAddress" }, view.Table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-                Assert.Equal("Anna Berg", view[0]["FullName"]);
+                Assert.Equal("Anna Berg [VIP]", view[0]["FullName"]);
 
                 TestSupport.Get<TextBox>(preview, "txtSearch").Text = "ANNA@";
 
                 Assert.Single(view.Cast<DataRowView>());
-                Assert.Equal("Total Rows: 3 | Showing: 1 | Mapped Fields: 2 | Unmapped Fields: 1 | Duplicate Found: 1",
+                Assert.Equal("Total Rows: 3 | Showing: 1 | Mapped Fields: 2 | Unmapped Fields: 2 | Duplicate Found: 1",
                     TestSupport.Get<Label>(preview, "lblStats").Text);
+
+                TestSupport.Get<TextBox>(preview, "txtSearch").Text = "[vip]";
+                Assert.Equal("Anna Berg [VIP]", Assert.Single(view.Cast<DataRowView>())["FullName"]);
             }
         }
 
@@ -254,14 +276,23 @@ namespace ExcelCsvToVCard.Tests
         [Fact]
         public void AdvancedSettingsOkAppliesOptions()
         {
+            ExportPreferences.Current.CompatibilityFamily = VCardCompatibilityFamily.Outlook;
+            ExportPreferences.Current.OutputFolder = "/home/anna/contacts";
             using (ExportForm owner = new ExportForm())
             using (ExportAdvancedSettingsForm form = new ExportAdvancedSettingsForm(owner))
             {
+                _ = owner.Handle;
+                TestSupport.Call(owner, "ExportForm_Load", owner, EventArgs.Empty);
+                Assert.True(TestSupport.Get<RadioButton>(owner, "rbCompatOutlook").Checked);
+                Assert.Equal("/home/anna/contacts", TestSupport.Get<TextBox>(owner, "txtOutput").Text);
+
                 TestSupport.Call(form, "OnFormShown", form, EventArgs.Empty);
                 TestSupport.Get<CheckBox>(form, "_chkLineFold").Checked = false;
                 TestSupport.Get<RadioButton>(form, "_rbSeparate").Checked = true;
                 TestSupport.Get<ComboBox>(form, "_cmbDuplicate").SelectedIndex = 1;
                 TestSupport.Get<CheckBox>(form, "_chkOverrideVcard").Checked = true;
+                TestSupport.Get<RadioButton>(form, "_rbNameLastFirst").Checked = true;
+                TestSupport.Get<RadioButton>(form, "_rbEmptyWrite").Checked = true;
                 TestSupport.Get<RadioButton>(form, "_rbVer40").Checked = true;
                 Button ok = form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().Single(b => b.Text == "OK");
 
@@ -272,6 +303,7 @@ namespace ExcelCsvToVCard.Tests
                 Assert.False(p.SingleVcfFile);
                 Assert.Equal("Replace", p.DuplicateHandling);
                 Assert.Equal("4.0", p.GetEffectiveVCardVersion());
+                Assert.True(p.NameOrderLastFirst && p.WriteEmptyVCardFields);
                 Assert.Equal(DialogResult.OK, form.DialogResult);
             }
         }
