@@ -45,17 +45,17 @@ namespace ExcelCsvToVCard
             this.btnExit = new System.Windows.Forms.ToolStripButton();
             this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripDropDownButton1 = new System.Windows.Forms.ToolStripDropDownButton();
-            this.arabicToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.chineseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.dToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.englishToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.afrikaansToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.frenchToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.germanyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.italianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.dutchToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.japaneseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.koreanToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.portugueseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.russianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.spanishToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.chineseToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.germanToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.italianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.russianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.indonesianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.danishToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.hungarianToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -272,17 +272,17 @@ namespace ExcelCsvToVCard
             // toolStripDropDownButton1
             // 
             this.toolStripDropDownButton1.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.arabicToolStripMenuItem,
-            this.chineseToolStripMenuItem,
-            this.dToolStripMenuItem,
+            this.englishToolStripMenuItem,
+            this.afrikaansToolStripMenuItem,
             this.frenchToolStripMenuItem,
-            this.germanyToolStripMenuItem,
-            this.italianToolStripMenuItem,
+            this.dutchToolStripMenuItem,
             this.japaneseToolStripMenuItem,
-            this.koreanToolStripMenuItem,
             this.portugueseToolStripMenuItem,
-            this.russianToolStripMenuItem,
             this.spanishToolStripMenuItem,
+            this.chineseToolStripMenuItem,
+            this.germanToolStripMenuItem,
+            this.italianToolStripMenuItem,
+            this.russianToolStripMenuItem,
             this.indonesianToolStripMenuItem,
             this.danishToolStripMenuItem,
             this.hungarianToolStripMenuItem,
@@ -300,152 +300,152 @@ namespace ExcelCsvToVCard
             this.toolStripDropDownButton1.Text = "Language";
             this.toolStripDropDownButton1.TextDirection = System.Windows.Forms.ToolStripTextDirection.Horizontal;
             // 
-            // arabicToolStripMenuItem
+            // englishToolStripMenuItem
             // 
-            this.arabicToolStripMenuItem.Name = "arabicToolStripMenuItem";
-            this.arabicToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.arabicToolStripMenuItem.Text = "English";
-            this.arabicToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.englishToolStripMenuItem.Name = "englishToolStripMenuItem";
+            this.englishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.englishToolStripMenuItem.Text = "English";
+            this.englishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
-            // chineseToolStripMenuItem
+            // afrikaansToolStripMenuItem
             // 
-            this.chineseToolStripMenuItem.Name = "chineseToolStripMenuItem";
-            this.chineseToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.chineseToolStripMenuItem.Text = "Afrikaans";
-            this.chineseToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
-            // 
-            // dToolStripMenuItem
-            // 
-            this.dToolStripMenuItem.Name = "dToolStripMenuItem";
-            this.dToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.dToolStripMenuItem.Text = "French";
-            this.dToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.afrikaansToolStripMenuItem.Name = "afrikaansToolStripMenuItem";
+            this.afrikaansToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.afrikaansToolStripMenuItem.Text = "Afrikaans";
+            this.afrikaansToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // frenchToolStripMenuItem
             // 
             this.frenchToolStripMenuItem.Name = "frenchToolStripMenuItem";
             this.frenchToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.frenchToolStripMenuItem.Text = "Dutch";
-            this.frenchToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.frenchToolStripMenuItem.Text = "French";
+            this.frenchToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
-            // germanyToolStripMenuItem
+            // dutchToolStripMenuItem
             // 
-            this.germanyToolStripMenuItem.Name = "germanyToolStripMenuItem";
-            this.germanyToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.germanyToolStripMenuItem.Text = "Japanese";
-            this.germanyToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
-            // 
-            // italianToolStripMenuItem
-            // 
-            this.italianToolStripMenuItem.Name = "italianToolStripMenuItem";
-            this.italianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.italianToolStripMenuItem.Text = "Portuguese";
-            this.italianToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.dutchToolStripMenuItem.Name = "dutchToolStripMenuItem";
+            this.dutchToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.dutchToolStripMenuItem.Text = "Dutch";
+            this.dutchToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // japaneseToolStripMenuItem
             // 
             this.japaneseToolStripMenuItem.Name = "japaneseToolStripMenuItem";
             this.japaneseToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.japaneseToolStripMenuItem.Text = "Spanish";
-            this.japaneseToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
-            // 
-            // koreanToolStripMenuItem
-            // 
-            this.koreanToolStripMenuItem.Name = "koreanToolStripMenuItem";
-            this.koreanToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.koreanToolStripMenuItem.Text = "Chinese";
-            this.koreanToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.japaneseToolStripMenuItem.Text = "Japanese";
+            this.japaneseToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // portugueseToolStripMenuItem
             // 
             this.portugueseToolStripMenuItem.Name = "portugueseToolStripMenuItem";
             this.portugueseToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.portugueseToolStripMenuItem.Text = "German";
-            this.portugueseToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
-            // 
-            // russianToolStripMenuItem
-            // 
-            this.russianToolStripMenuItem.Name = "russianToolStripMenuItem";
-            this.russianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.russianToolStripMenuItem.Text = "Italian";
-            this.russianToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.portugueseToolStripMenuItem.Text = "Portuguese";
+            this.portugueseToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // spanishToolStripMenuItem
             // 
             this.spanishToolStripMenuItem.Name = "spanishToolStripMenuItem";
             this.spanishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
-            this.spanishToolStripMenuItem.Text = "Russian";
-            this.spanishToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.spanishToolStripMenuItem.Text = "Spanish";
+            this.spanishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
+            // 
+            // chineseToolStripMenuItem
+            // 
+            this.chineseToolStripMenuItem.Name = "chineseToolStripMenuItem";
+            this.chineseToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.chineseToolStripMenuItem.Text = "Chinese";
+            this.chineseToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
+            // 
+            // germanToolStripMenuItem
+            // 
+            this.germanToolStripMenuItem.Name = "germanToolStripMenuItem";
+            this.germanToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.germanToolStripMenuItem.Text = "German";
+            this.germanToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
+            // 
+            // italianToolStripMenuItem
+            // 
+            this.italianToolStripMenuItem.Name = "italianToolStripMenuItem";
+            this.italianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.italianToolStripMenuItem.Text = "Italian";
+            this.italianToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
+            // 
+            // russianToolStripMenuItem
+            // 
+            this.russianToolStripMenuItem.Name = "russianToolStripMenuItem";
+            this.russianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
+            this.russianToolStripMenuItem.Text = "Russian";
+            this.russianToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // indonesianToolStripMenuItem
             // 
             this.indonesianToolStripMenuItem.Name = "indonesianToolStripMenuItem";
             this.indonesianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.indonesianToolStripMenuItem.Text = "Indonesian";
-            this.indonesianToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.indonesianToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // danishToolStripMenuItem
             // 
             this.danishToolStripMenuItem.Name = "danishToolStripMenuItem";
             this.danishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.danishToolStripMenuItem.Text = "Danish";
-            this.danishToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.danishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // hungarianToolStripMenuItem
             // 
             this.hungarianToolStripMenuItem.Name = "hungarianToolStripMenuItem";
             this.hungarianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.hungarianToolStripMenuItem.Text = "Hungarian";
-            this.hungarianToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.hungarianToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // norwegianToolStripMenuItem
             // 
             this.norwegianToolStripMenuItem.Name = "norwegianToolStripMenuItem";
             this.norwegianToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.norwegianToolStripMenuItem.Text = "Norwegian";
-            this.norwegianToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.norwegianToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // polishToolStripMenuItem
             // 
             this.polishToolStripMenuItem.Name = "polishToolStripMenuItem";
             this.polishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.polishToolStripMenuItem.Text = "Polish";
-            this.polishToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.polishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // swedishToolStripMenuItem
             // 
             this.swedishToolStripMenuItem.Name = "swedishToolStripMenuItem";
             this.swedishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.swedishToolStripMenuItem.Text = "Swedish";
-            this.swedishToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.swedishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // turkishToolStripMenuItem
             // 
             this.turkishToolStripMenuItem.Name = "turkishToolStripMenuItem";
             this.turkishToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.turkishToolStripMenuItem.Text = "Turkish";
-            this.turkishToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.turkishToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // vietnameseToolStripMenuItem
             // 
             this.vietnameseToolStripMenuItem.Name = "vietnameseToolStripMenuItem";
             this.vietnameseToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.vietnameseToolStripMenuItem.Text = "Vietnamese";
-            this.vietnameseToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.vietnameseToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // thaiToolStripMenuItem
             // 
             this.thaiToolStripMenuItem.Name = "thaiToolStripMenuItem";
             this.thaiToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.thaiToolStripMenuItem.Text = "Thai";
-            this.thaiToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.thaiToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // czechToolStripMenuItem
             // 
             this.czechToolStripMenuItem.Name = "czechToolStripMenuItem";
             this.czechToolStripMenuItem.Size = new System.Drawing.Size(135, 22);
             this.czechToolStripMenuItem.Text = "Czech";
-            this.czechToolStripMenuItem.Click += new System.EventHandler(this.arabicToolStripMenuItem_Click);
+            this.czechToolStripMenuItem.Click += new System.EventHandler(this.languageToolStripMenuItem_Click);
             // 
             // menuStrip1
             // 
@@ -1136,17 +1136,17 @@ namespace ExcelCsvToVCard
         private System.Windows.Forms.DataGridView dataGridView1;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
         private System.Windows.Forms.ToolStripDropDownButton toolStripDropDownButton1;
-        private System.Windows.Forms.ToolStripMenuItem arabicToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem chineseToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem dToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem englishToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem afrikaansToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem frenchToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem germanyToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem italianToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem dutchToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem japaneseToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem koreanToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem portugueseToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem russianToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem spanishToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem chineseToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem germanToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem italianToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem russianToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem indonesianToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem danishToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem hungarianToolStripMenuItem;

@@ -1590,7 +1590,7 @@ namespace ExcelCsvToVCard
             return string.IsNullOrWhiteSpace(value) ? "-" : value;
         }
 
-        private void arabicToolStripMenuItem_Click(object sender, EventArgs e)
+        private void languageToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (sender is ToolStripMenuItem menu)
             {
