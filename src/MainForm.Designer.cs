@@ -111,7 +111,7 @@ namespace ExcelCsvToVCard
             this.dataGridView1 = new System.Windows.Forms.DataGridView();
             this.splitterMapping = new System.Windows.Forms.Splitter();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.btnAdd = new System.Windows.Forms.Button();
+            this.btnAutoMap = new System.Windows.Forms.Button();
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.label2 = new System.Windows.Forms.Label();
@@ -481,7 +481,7 @@ namespace ExcelCsvToVCard
             this.saveMapToolStripMenuItem.Name = "saveMapToolStripMenuItem";
             this.saveMapToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
             this.saveMapToolStripMenuItem.Text = "Save Map";
-            this.saveMapToolStripMenuItem.Click += new System.EventHandler(this.btnBuyNow_Click);
+            this.saveMapToolStripMenuItem.Click += new System.EventHandler(this.saveMapToolStripMenuItem_Click);
             // 
             // loadMapToolStripMenuItem
             // 
@@ -489,7 +489,7 @@ namespace ExcelCsvToVCard
             this.loadMapToolStripMenuItem.Name = "loadMapToolStripMenuItem";
             this.loadMapToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
             this.loadMapToolStripMenuItem.Text = "Load Map";
-            this.loadMapToolStripMenuItem.Click += new System.EventHandler(this.btnSupport_Click);
+            this.loadMapToolStripMenuItem.Click += new System.EventHandler(this.loadMapToolStripMenuItem_Click);
             // 
             // toolStripSeparatorFileMaps
             // 
@@ -707,7 +707,7 @@ namespace ExcelCsvToVCard
             this.btnHeaderSaveMap.TabIndex = 0;
             this.btnHeaderSaveMap.Text = "Save Map";
             this.btnHeaderSaveMap.UseVisualStyleBackColor = true;
-            this.btnHeaderSaveMap.Click += new System.EventHandler(this.btnBuyNow_Click);
+            this.btnHeaderSaveMap.Click += new System.EventHandler(this.saveMapToolStripMenuItem_Click);
             // 
             // btnHeaderLoadMap
             // 
@@ -719,7 +719,7 @@ namespace ExcelCsvToVCard
             this.btnHeaderLoadMap.TabIndex = 1;
             this.btnHeaderLoadMap.Text = "Load Map";
             this.btnHeaderLoadMap.UseVisualStyleBackColor = true;
-            this.btnHeaderLoadMap.Click += new System.EventHandler(this.btnSupport_Click);
+            this.btnHeaderLoadMap.Click += new System.EventHandler(this.loadMapToolStripMenuItem_Click);
             // 
             // picLoading
             // 
@@ -911,7 +911,7 @@ namespace ExcelCsvToVCard
             // 
             // groupBox1
             // 
-            this.groupBox1.Controls.Add(this.btnAdd);
+            this.groupBox1.Controls.Add(this.btnAutoMap);
             this.groupBox1.Controls.Add(this.pictureBox2);
             this.groupBox1.Controls.Add(this.pictureBox1);
             this.groupBox1.Controls.Add(this.label2);
@@ -929,17 +929,17 @@ namespace ExcelCsvToVCard
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "Mapping Configuration";
             // 
-            // btnAdd
+            // btnAutoMap
             // 
-            this.btnAdd.Font = new System.Drawing.Font("Verdana", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-            this.btnAdd.Location = new System.Drawing.Point(286, 153);
-            this.btnAdd.Margin = new System.Windows.Forms.Padding(2);
-            this.btnAdd.Name = "btnAdd";
-            this.btnAdd.Size = new System.Drawing.Size(145, 34);
-            this.btnAdd.TabIndex = 148;
-            this.btnAdd.Text = "Auto Map";
-            this.btnAdd.UseVisualStyleBackColor = true;
-            this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
+            this.btnAutoMap.Font = new System.Drawing.Font("Verdana", 11.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+            this.btnAutoMap.Location = new System.Drawing.Point(286, 153);
+            this.btnAutoMap.Margin = new System.Windows.Forms.Padding(2);
+            this.btnAutoMap.Name = "btnAutoMap";
+            this.btnAutoMap.Size = new System.Drawing.Size(145, 34);
+            this.btnAutoMap.TabIndex = 148;
+            this.btnAutoMap.Text = "Auto Map";
+            this.btnAutoMap.UseVisualStyleBackColor = true;
+            this.btnAutoMap.Click += new System.EventHandler(this.btnAutoMap_Click);
             // 
             // pictureBox2
             // 
@@ -1025,7 +1025,7 @@ namespace ExcelCsvToVCard
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Bellano Excel - CSV to Vcard Converter - Full Version 2.1";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.MainForm_Load);
             this.toolStrip1.ResumeLayout(false);
             this.toolStrip1.PerformLayout();
             this.menuStrip1.ResumeLayout(false);
@@ -1125,7 +1125,7 @@ namespace ExcelCsvToVCard
         private System.Windows.Forms.Label lblInfoRequired;
         private System.Windows.Forms.Splitter splitterRight;
         private System.Windows.Forms.GroupBox groupBox1;
-        private System.Windows.Forms.Button btnAdd;
+        private System.Windows.Forms.Button btnAutoMap;
         private System.Windows.Forms.Splitter splitterMapping;
         private System.Windows.Forms.PictureBox pictureBox2;
         private System.Windows.Forms.PictureBox pictureBox1;

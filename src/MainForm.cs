@@ -272,7 +272,7 @@ namespace ExcelCsvToVCard
                 e.Graphics.DrawLine(borderPen, 0f, y, panel.ClientSize.Width, y);
             }
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void MainForm_Load(object sender, EventArgs e)
         {
             AppLogger.Info("Main form loaded.");
             if (Program.isDemo)
@@ -294,7 +294,7 @@ namespace ExcelCsvToVCard
             StyleRightTabs();
             ApplyResponsiveLayout();
             UpdateRightTabs();
-            btnAdd.Text = "Auto Map";
+            btnAutoMap.Text = "Auto Map";
             this.Resize += MainForm_Resize;
 
             this.BeginInvoke(new Action(() =>
@@ -472,7 +472,7 @@ namespace ExcelCsvToVCard
                 MessageBox.Show("Unsupported file format. Please select an Excel (.xlsx, .xls) or CSV (.csv) file.");
             }
 
-            CALL();
+            ShowLoadedColumns();
             AppLogger.Info("File loaded. Rows: " + ((Program.dtt == null) ? 0 : Program.dtt.Rows.Count));
         }
 
@@ -517,25 +517,23 @@ namespace ExcelCsvToVCard
 
 
 
-        void CALL()
+        void ShowLoadedColumns()
         {
             try
             {
                 SetValue(1, null);
-                string strsheet;
+                string columnName;
                 int shtcount = 0;
                 int clmCount = 0;
                 arrColumns.Clear();
                 for (shtcount = 1; shtcount <= 1; shtcount++)
                 {
-                    VCardClass vc = new VCardClass();
-
                     for (clmCount = 0; clmCount < Program.dtt.Columns.Count; clmCount++)
                     {
-                        strsheet = Program.dtt.Columns[clmCount].ColumnName;
+                        columnName = Program.dtt.Columns[clmCount].ColumnName;
 
-                        if (strsheet.Trim() != string.Empty)
-                            arrColumns.Add(strsheet);
+                        if (columnName.Trim() != string.Empty)
+                            arrColumns.Add(columnName);
                     }
                 }
                 try
@@ -588,12 +586,12 @@ namespace ExcelCsvToVCard
             this.BeginInvoke(new Action(OpenFile));
         }
 
-        private void btnBuyNow_Click(object sender, EventArgs e)
+        private void saveMapToolStripMenuItem_Click(object sender, EventArgs e)
         {
             SaveMappingProfile();
         }
 
-        private void btnSupport_Click(object sender, EventArgs e)
+        private void loadMapToolStripMenuItem_Click(object sender, EventArgs e)
         {
             LoadMappingProfile();
         }
@@ -708,7 +706,7 @@ namespace ExcelCsvToVCard
 
         }
 
-        private void btnAdd_Click(object sender, EventArgs e)
+        private void btnAutoMap_Click(object sender, EventArgs e)
         {
             if (Program.dtt == null || Program.dtt.Columns.Count == 0)
             {
@@ -1841,14 +1839,14 @@ namespace ExcelCsvToVCard
             btnAddSelectedMapping.BackColor = Color.FromArgb(0, 120, 215);
             btnAddSelectedMapping.ForeColor = Color.White;
             btnAddSelectedMapping.Click += (s, e) => ApplySelectedMapping();
-            btnAdd.FlatStyle = FlatStyle.Flat;
-            btnAdd.FlatAppearance.BorderSize = 0;
-            btnAdd.BackColor = Color.FromArgb(30, 144, 255);
-            btnAdd.ForeColor = Color.White;
-            btnAdd.Font = new Font("Segoe UI", 9f, FontStyle.Bold);
-            btnAdd.AutoSize = true;
-            btnAdd.Height = 34;
-            btnAdd.Padding = new Padding(12, 4, 12, 4);
+            btnAutoMap.FlatStyle = FlatStyle.Flat;
+            btnAutoMap.FlatAppearance.BorderSize = 0;
+            btnAutoMap.BackColor = Color.FromArgb(30, 144, 255);
+            btnAutoMap.ForeColor = Color.White;
+            btnAutoMap.Font = new Font("Segoe UI", 9f, FontStyle.Bold);
+            btnAutoMap.AutoSize = true;
+            btnAutoMap.Height = 34;
+            btnAutoMap.Padding = new Padding(12, 4, 12, 4);
 
             easyMapLayout = new TableLayoutPanel();
             easyMapLayout.Dock = DockStyle.Fill;
@@ -1865,7 +1863,7 @@ namespace ExcelCsvToVCard
             buttonFlow.FlowDirection = FlowDirection.LeftToRight;
             buttonFlow.WrapContents = false;
             buttonFlow.Padding = new Padding(0, 4, 0, 0);
-            buttonFlow.Controls.Add(btnAdd);
+            buttonFlow.Controls.Add(btnAutoMap);
             buttonFlow.Controls.Add(btnAddSelectedMapping);
 
             easyMapLayout.Controls.Add(lblInputList, 0, 0);

@@ -29,7 +29,7 @@ namespace ExcelCsvToVCard.Tests
         {
             MainForm form = new MainForm();
             _ = form.Handle;
-            TestSupport.Call(form, "Form1_Load", form, EventArgs.Empty);
+            TestSupport.Call(form, "MainForm_Load", form, EventArgs.Empty);
             Application.DoEvents();
             return form;
         }
