@@ -116,7 +116,7 @@ namespace ExcelCsvToVCard
             foreach (Control c1 in Program.arrAllControls)
             {
                 if (c1.Name != "drpLanguage" && c1.Name != "txtIntro")
-                    Program.setText(c1, c1.Text.ToString());
+                    Program.setText(c1, c1.Text);
             }
 
             this.ApplyIntroText();

@@ -320,7 +320,7 @@ public partial class ExportForm : Form
 
                 for (j = 0; j < Program.distinctTable.Columns.Count; j++)
                 {
-                    var colName = Convert.ToString(Program.distinctTable.Columns[j].ColumnName);
+                    var colName = Program.distinctTable.Columns[j].ColumnName;
                     var mappingItem = GetMappingItem(colName);
                     var v = mappingItem == null ? string.Empty : mappingItem.VCardColumn;
                     var cellVal = Program.distinctTable.Rows[i][j].ToString();
@@ -909,7 +909,7 @@ public partial class ExportForm : Form
         }
         foreach (Control c in Program.arrAllControls)
         {
-            Program.setText(c, c.Text.ToString());
+            Program.setText(c, c.Text);
         }
         progressBar1.Style = ProgressBarStyle.Continuous;
         ApplyPreferencesToMainUi();

@@ -825,13 +825,12 @@ namespace ExcelCsvToVCard
 
             Rectangle cb = e.CellBounds;
             const int insetX = 4;
-            const int glyphWidth = 16;
             int xRight = cb.Left + insetX + 5;
             int yMid = cb.Top + cb.Height / 2;
 
-            SmoothingMode smSave = e.Graphics.SmoothingMode;
+            SmoothingMode savedSmoothing = e.Graphics.SmoothingMode;
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            using (SolidBrush trifold = new SolidBrush(Color.FromArgb(100, 100, 100)))
+            using (SolidBrush chevronBrush = new SolidBrush(Color.FromArgb(100, 100, 100)))
             {
                 Point[] pts =
                 {
@@ -839,11 +838,11 @@ namespace ExcelCsvToVCard
                     new Point(xRight + 4, yMid - 2),
                     new Point(xRight, yMid + 3)
                 };
-                e.Graphics.FillPolygon(trifold, pts);
+                e.Graphics.FillPolygon(chevronBrush, pts);
             }
-            e.Graphics.SmoothingMode = smSave;
+            e.Graphics.SmoothingMode = savedSmoothing;
 
-            int textLeft = cb.Left + glyphWidth + 2;
+            int textLeft = cb.Left + VCardDropdownGlyphWidth + 2;
             Rectangle textRc = new Rectangle(
                 textLeft,
                 cb.Y + 2,
@@ -1610,23 +1609,23 @@ namespace ExcelCsvToVCard
                 {
                     if (mItem is ToolStripMenuItem)
                     {
-                        if ((Program.pickFromTag == false || Program.tempFromText == true) && (mItem.Tag == null || string.IsNullOrEmpty(mItem.Tag.ToString())))
+                        if ((!Program.pickFromTag || Program.tempFromText) && (mItem.Tag == null || string.IsNullOrEmpty(mItem.Tag.ToString())))
                         {
                             if (mItem.Tag == null || string.IsNullOrEmpty(mItem.Tag.ToString()))
-                                mItem.Tag = mItem.Text.ToString();
+                                mItem.Tag = mItem.Text;
 
-                            ((ToolStripMenuItem)mItem).Text = LanguageLoader.returnLanguageText(mItem.Text.Trim());
+                            mItem.Text = LanguageLoader.returnLanguageText(mItem.Text.Trim());
                         }
                         else
-                            ((ToolStripMenuItem)mItem).Text = LanguageLoader.returnLanguageText(mItem.Tag.ToString().Trim());
+                            mItem.Text = LanguageLoader.returnLanguageText(mItem.Tag.ToString().Trim());
                     }
                 }
 
-                if ((Program.pickFromTag == false || Program.tempFromText == true) && (item.Tag == null || string.IsNullOrEmpty(item.Tag.ToString())))
+                if ((!Program.pickFromTag || Program.tempFromText) && (item.Tag == null || string.IsNullOrEmpty(item.Tag.ToString())))
                 {
                     if (item.Tag == null || string.IsNullOrEmpty(item.Tag.ToString()))
 
-                        item.Tag = item.Text.ToString();
+                        item.Tag = item.Text;
 
                     item.Text = LanguageLoader.returnLanguageText(item.Text.Trim());
                 }
@@ -1644,7 +1643,7 @@ namespace ExcelCsvToVCard
             foreach (Control t in Program.arrAllControls)
             {
                 if (t.Name != "drpLanguage")
-                    Program.setText(t, t.Text.ToString());
+                    Program.setText(t, t.Text);
             }
 
             Program.arrControls.Clear();

@@ -73,7 +73,7 @@ namespace ExcelCsvToVCard
 
                     for (int j = 0; j < Program.dtt.Columns.Count; j++)
                     {
-                        string excelColName = Convert.ToString(Program.dtt.Columns[j].ColumnName);
+                        string excelColName = Program.dtt.Columns[j].ColumnName;
                         string vCardColumn = GetMappingColumn(excelColName);
 
                         string colValue = Program.dtt.Rows[i][j].ToString().Trim();
@@ -97,7 +97,7 @@ namespace ExcelCsvToVCard
             {
                 for (int j = 0; j < Program.dtt.Columns.Count; j++)
                 {
-                    string excelColName = Convert.ToString(Program.dtt.Columns[j].ColumnName);
+                    string excelColName = Program.dtt.Columns[j].ColumnName;
                     string vCardColumn = GetMappingColumn(excelColName);
 
                     if (vCardColumn != string.Empty && !dt.Columns.Contains(vCardColumn))
@@ -190,7 +190,7 @@ namespace ExcelCsvToVCard
                 + " | Unmapped Fields: " + unmapped + " | Duplicate Found: " + duplicates;
         }
 
-        #region Windows Form desing Code
+        #region Windows Form design Code
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))

@@ -264,8 +264,8 @@ namespace ExcelCsvToVCard
                     && (item.Tag == null || string.IsNullOrEmpty(item.Tag.ToString())))
                 {
                     if (item.Tag == null || string.IsNullOrEmpty(item.Tag.ToString()))
-                        item.Tag = item.HeaderText.ToString();
-                    item.HeaderText = LanguageLoader.returnLanguageText(item.HeaderText.ToString());
+                        item.Tag = item.HeaderText;
+                    item.HeaderText = LanguageLoader.returnLanguageText(item.HeaderText);
                 }
                 else if (item.Tag != null)
                     item.HeaderText = LanguageLoader.returnLanguageText(item.Tag.ToString());
