@@ -92,7 +92,7 @@ public partial class ExportForm : Form
         catch { }
     }
 
-    string SpecialFolder = Path.GetTempPath();
+    string tempFolder = Path.GetTempPath();
     private StringBuilder sbSingleVCard = new StringBuilder();
     private string _fileExistsMode = "Overwrite";
 
@@ -269,13 +269,13 @@ public partial class ExportForm : Form
 
             AppLogger.Info("Export profile: " + Program.ExportCompatibilityPreset + ", multi-value sep: " + Program.ExportMultiValueSeparator);
 
-            Thread th = new Thread(ExportVCardNOW);
+            Thread th = new Thread(ExportVCards);
             th.Start();
         }
         catch { }
     }
 
-    private void ExportVCardNOW()
+    private void ExportVCards()
     {
         try
         {
@@ -1033,34 +1033,34 @@ public partial class ExportForm : Form
             if (isSingleVCF)
             {
                 string fileName = string.Empty;
-                String TempDir = SpecialFolder + "tempfiles";
-                string Filename = System.Guid.NewGuid().ToString();
-                string Filenamebak = string.Empty;
+                String TempDir = tempFolder + "tempfiles";
+                string tempName = System.Guid.NewGuid().ToString();
+                string vCardText = string.Empty;
 
-                fileName = TempDir + "\\" + Filename + ".vcf";
+                fileName = TempDir + "\\" + tempName + ".vcf";
 
                 if (!System.IO.Directory.Exists(TempDir)) System.IO.Directory.CreateDirectory(TempDir);
 
                 contact.Save(fileName, ContactSaveFormat.VCard);
-                Filenamebak = replaceInFile(TempDir, fileName, obj);
+                vCardText = ReadReshapedVCard(TempDir, fileName, obj);
 
-                sbSingleVCard.AppendLine(Filenamebak);
+                sbSingleVCard.AppendLine(vCardText);
                 try { System.IO.File.Delete(fileName); }
                 catch { }
             }
             else
             {
-                String TempDir = SpecialFolder + "tempfiles";
-                string Filename = System.Guid.NewGuid().ToString();
-                string fileName = TempDir + "\\" + Filename + ".vcf";
+                String TempDir = tempFolder + "tempfiles";
+                string tempName = System.Guid.NewGuid().ToString();
+                string fileName = TempDir + "\\" + tempName + ".vcf";
                 if (!System.IO.Directory.Exists(TempDir)) System.IO.Directory.CreateDirectory(TempDir);
                 contact.Save(fileName, ContactSaveFormat.VCard);
-                var Filenamebak = replaceInFileSingle(TempDir, fileName, obj);
-                System.IO.File.Copy(Filenamebak, obj.FileName, true);
+                var reshapedFile = WriteReshapedVCard(TempDir, fileName, obj);
+                System.IO.File.Copy(reshapedFile, obj.FileName, true);
                 try
                 {
                     System.IO.File.Delete(fileName);
-                    System.IO.File.Delete(Filenamebak);
+                    System.IO.File.Delete(reshapedFile);
                 }
                 catch
                 {
@@ -1081,7 +1081,7 @@ public partial class ExportForm : Form
         return VCardLineFolder.FoldLines(text, 75);
     }
 
-    private string replaceInFile(String tDir, string tFile, VCardClass obj)
+    private string ReadReshapedVCard(String tDir, string tFile, VCardClass obj)
     {
         string[] lineArray = File.ReadAllLines(tFile, Encoding.UTF8);
         StringBuilder sb = new StringBuilder();
@@ -1147,7 +1147,7 @@ public partial class ExportForm : Form
     private delegate void _SetValue(int val);
 
 
-    private string replaceInFileSingle(String tDir, string tFile, VCardClass obj)
+    private string WriteReshapedVCard(String tDir, string tFile, VCardClass obj)
     {
         string[] lineArray = File.ReadAllLines(tFile, Encoding.UTF8);
         StringBuilder sb = new StringBuilder();

@@ -133,7 +133,7 @@ namespace ExcelCsvToVCard.Tests
             using (ExportForm form = new ExportForm())
             {
                 TestSupport.Call(form, "CaptureAdvancedExportOptions");
-                TestSupport.Set(form, "SpecialFolder", dir + Path.DirectorySeparatorChar);
+                TestSupport.Set(form, "tempFolder", dir + Path.DirectorySeparatorChar);
                 TestSupport.Set(form, "version", "VERSION:3.0");
                 VCardClass contact = new VCardClass
                 {
@@ -239,7 +239,7 @@ namespace ExcelCsvToVCard.Tests
         {
             AppLogger.ClearCurrentLog();
             TestSupport.Get<TextBox>(form, "txtOutput").Text = Path.Combine(dir, "missing");
-            TestSupport.Set(form, "SpecialFolder", dir + Path.DirectorySeparatorChar);
+            TestSupport.Set(form, "tempFolder", dir + Path.DirectorySeparatorChar);
             TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
             for (int wait = 0; wait < 200 && !AppLogger.ReadCurrentLog().Contains("Export failed"); wait++)
                 System.Threading.Thread.Sleep(50);
