@@ -12,7 +12,6 @@ using System.Text;
 using Aspose.Email.Mapi;
 using Aspose.Email;
 using System.Diagnostics;
-using System.Data.OleDb;
 using System.Runtime.InteropServices;
 using System.Globalization;
 

@@ -580,7 +580,7 @@ namespace ExcelCsvToVCard
             // 
             this.contextMenuStrip2.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuICS});
-            this.contextMenuStrip2.Name = "contextMenuStrip1";
+            this.contextMenuStrip2.Name = "contextMenuStrip2";
             this.contextMenuStrip2.Size = new System.Drawing.Size(133, 26);
             // 
             // menuICS

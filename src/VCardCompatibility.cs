@@ -1,16 +1,9 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Data;
-using System.Linq;
-using CsvHelper;
-using System.Runtime;
-using CsvHelper.Configuration;
 using System.Globalization;
-using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Aspose.Email;
 
 namespace ExcelCsvToVCard
 {
