@@ -127,13 +127,13 @@ namespace ExcelCsvToVCard
 
             btnRestore.Click += delegate
             {
-                VCardCompatibilityFamily fam = _working.CompatibilityFamily;
-                string out0 = _working.OutputFolder;
+                VCardCompatibilityFamily family = _working.CompatibilityFamily;
+                string outputFolder = _working.OutputFolder;
                 _working.ApplyFactoryDefaults();
-                _working.CompatibilityFamily = fam;
-                _working.OutputFolder = out0;
+                _working.CompatibilityFamily = family;
+                _working.OutputFolder = outputFolder;
                 _working.OverrideVCardVersion = false;
-                _working.VCardVersion = VCardExportTargeting.RecommendedVersion(fam);
+                _working.VCardVersion = VCardExportTargeting.RecommendedVersion(family);
                 ApplyWorkingToUi();
             };
 
@@ -682,10 +682,10 @@ namespace ExcelCsvToVCard
             _chkLineFold.Checked = p.VCardLineFolding;
             _chkCsvAuto.Checked = p.CsvDelimiterAutoDetect;
             _chkOverrideVcard.Checked = p.OverrideVCardVersion;
-            string verW = p.OverrideVCardVersion ? (p.VCardVersion ?? "3.0") : VCardExportTargeting.RecommendedVersion(p.CompatibilityFamily);
-            _rbVer21.Checked = verW == "2.1";
-            _rbVer40.Checked = verW == "4.0";
-            _rbVer30.Checked = verW == "3.0" || (!_rbVer21.Checked && !_rbVer40.Checked);
+            string workingVersion = p.OverrideVCardVersion ? (p.VCardVersion ?? "3.0") : VCardExportTargeting.RecommendedVersion(p.CompatibilityFamily);
+            _rbVer21.Checked = workingVersion == "2.1";
+            _rbVer40.Checked = workingVersion == "4.0";
+            _rbVer30.Checked = workingVersion == "3.0" || (!_rbVer21.Checked && !_rbVer40.Checked);
             UpdateVersionOverrideUi();
 
             UpdateCustomNamingEnabled();

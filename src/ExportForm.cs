@@ -833,8 +833,8 @@ public partial class ExportForm : Form
             }
         }
         if (col == null) return string.Empty;
-        var vv = Convert.ToString(Program.distinctTable.Rows[rowIndex][col]);
-        return _trimSpaces ? vv.Trim() : vv;
+        var value = Convert.ToString(Program.distinctTable.Rows[rowIndex][col]);
+        return _trimSpaces ? value.Trim() : value;
     }
 
     private static string SanitizeFileNameSegment(string name)
