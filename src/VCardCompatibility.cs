@@ -318,14 +318,19 @@ namespace ExcelCsvToVCard
             }
             if (rest.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) >= 0) return rest;
 
-            Match m = Regex.Match(rest, @"^;([A-Za-z0-9\-]+)$", RegexOptions.IgnoreCase);
-            if (m.Success)
-                return ";TYPE=" + FormatTypeToken(m.Groups[1].Value, p);
+            string typed = TypeBareParams(rest, p);
+            if (typed != rest)
+                return typed;
 
             if (!string.IsNullOrEmpty(defaultType) && !defaultType.Equals("AUTO", StringComparison.OrdinalIgnoreCase))
-                return ";TYPE=" + FormatTypeToken(defaultType, p);
+                return rest + ";TYPE=" + FormatTypeToken(defaultType, p);
 
             return rest;
+        }
+
+        private static string TypeBareParams(string parameters, VCardExportLineProfile p)
+        {
+            return Regex.Replace(parameters, @";([A-Za-z0-9\-]+)(?=;|$)", m => ";TYPE=" + FormatTypeToken(m.Groups[1].Value, p));
         }
 
         private static string FormatTypeToken(string token, VCardExportLineProfile p)
@@ -341,7 +346,10 @@ namespace ExcelCsvToVCard
             if (p.UseOutlookShortTelSyntax)
                 return "EMAIL:" + value;
             if (namePart.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) < 0)
-                return "EMAIL;TYPE=" + FormatTypeToken(p.EmailParamType, p) + ":" + value;
+            {
+                string typed = TypeBareParams(namePart, p);
+                return (typed != namePart ? typed : namePart + ";TYPE=" + FormatTypeToken(p.EmailParamType, p)) + ":" + value;
+            }
             return namePart + ":" + value;
         }
 
@@ -356,7 +364,10 @@ namespace ExcelCsvToVCard
                 return shortened + ":" + value;
             }
             if (namePart.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) < 0)
-                return "ADR;TYPE=" + FormatTypeToken(typeTok, p) + ":" + value;
+            {
+                string typed = TypeBareParams(namePart, p);
+                return (typed != namePart ? typed : namePart + ";TYPE=" + FormatTypeToken(typeTok, p)) + ":" + value;
+            }
             return namePart + ":" + value;
         }
     }

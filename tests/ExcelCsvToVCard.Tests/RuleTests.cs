@@ -54,13 +54,18 @@ namespace ExcelCsvToVCard.Tests
         }
 
         [Theory]
-        [InlineData(VCardCompatibilityFamily.Outlook, "AUTO", "TEL;CELL:1|TEL:2|EMAIL:a@b.c|ADR;HOME:;;s;;;;|ADR;WORK:;;x;;;;|BDAY:19800402")]
-        [InlineData(VCardCompatibilityFamily.GoogleContacts, "AUTO", "TEL;TYPE=CELL:1|TEL:2|EMAIL;TYPE=INTERNET:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=WORK:;;x;;;;|BDAY:1980-04-02")]
-        [InlineData(VCardCompatibilityFamily.IPhone, "WORK", "TEL;TYPE=CELL:1|TEL;TYPE=WORK:2|EMAIL;TYPE=INTERNET:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=WORK:;;x;;;;|BDAY:1980-04-02")]
-        [InlineData(VCardCompatibilityFamily.MacICloud, "HOME", "TEL;TYPE=CELL:1|TEL;TYPE=home:2|EMAIL;TYPE=internet:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=work:;;x;;;;|BDAY:1980-04-02")]
+        [InlineData(VCardCompatibilityFamily.Outlook, "AUTO", "TEL;CELL:1|TEL:2|EMAIL:a@b.c|ADR;HOME:;;s;;;;|ADR;WORK:;;x;;;;|BDAY:19800402"
+            + "|TEL;CELL;VOICE:3|EMAIL:d@e.f|ADR;HOME;CHARSET=UTF-8:;;h;;;;")]
+        [InlineData(VCardCompatibilityFamily.GoogleContacts, "AUTO", "TEL;TYPE=CELL:1|TEL:2|EMAIL;TYPE=INTERNET:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=WORK:;;x;;;;|BDAY:1980-04-02"
+            + "|TEL;TYPE=CELL;TYPE=VOICE:3|EMAIL;TYPE=PREF;TYPE=INTERNET:d@e.f|ADR;TYPE=HOME;CHARSET=UTF-8:;;h;;;;")]
+        [InlineData(VCardCompatibilityFamily.IPhone, "WORK", "TEL;TYPE=CELL:1|TEL;TYPE=WORK:2|EMAIL;TYPE=INTERNET:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=WORK:;;x;;;;|BDAY:1980-04-02"
+            + "|TEL;TYPE=CELL;TYPE=VOICE:3|EMAIL;TYPE=PREF;TYPE=INTERNET:d@e.f|ADR;TYPE=HOME;CHARSET=UTF-8:;;h;;;;")]
+        [InlineData(VCardCompatibilityFamily.MacICloud, "HOME", "TEL;TYPE=CELL:1|TEL;TYPE=home:2|EMAIL;TYPE=internet:a@b.c|ADR;TYPE=HOME:;;s;;;;|ADR;TYPE=work:;;x;;;;|BDAY:1980-04-02"
+            + "|TEL;TYPE=cell;TYPE=voice:3|EMAIL;TYPE=pref;TYPE=internet:d@e.f|ADR;TYPE=home;CHARSET=UTF-8:;;h;;;;")]
         public void TelEmailAdrAndBirthdayShapedForTarget(VCardCompatibilityFamily family, string phoneType, string expected)
         {
-            string body = "TEL;TYPE=CELL:1\nTEL:2\nEMAIL:a@b.\n c\nADR;TYPE=HOME:;;s;;;;\nADR:;;x;;;;\nBDAY:1980-04-02\n";
+            string body = "TEL;TYPE=CELL:1\nTEL:2\nEMAIL:a@b.\n c\nADR;TYPE=HOME:;;s;;;;\nADR:;;x;;;;\nBDAY:1980-04-02\n"
+                + "TEL;CELL;VOICE:3\nEMAIL;PREF;INTERNET:d@e.f\nADR;HOME;CHARSET=UTF-8:;;h;;;;\n";
             VCardExportLineProfile profile = VCardExportLineProfile.Create(family, phoneType, null, null);
 
             string shaped = VCardCompatibilityFormatter.ApplyToVCardBody(body, profile);
