@@ -83,7 +83,7 @@ public partial class ExportForm : Form
     {
         try
         {
-            var result = folderBrowserDialog1.ShowDialog();
+            if (folderBrowserDialog1.ShowDialog() != DialogResult.OK) return;
             OutputLocation = folderBrowserDialog1.SelectedPath;
             txtOutput.Text = OutputLocation;
             OutputLocationLogs = folderBrowserDialog1.SelectedPath;
@@ -92,6 +92,7 @@ public partial class ExportForm : Form
     }
 
     string tempFolder = Path.GetTempPath();
+    private Thread exportThread;
     private StringBuilder sbSingleVCard = new StringBuilder();
     private string _fileExistsMode = "Overwrite";
 
@@ -175,6 +176,7 @@ public partial class ExportForm : Form
     {
         try
         {
+            if (exportThread != null && exportThread.IsAlive) return;
             SyncMainUiToPreferences();
             var p = ExportPreferences.Current;
 
@@ -254,7 +256,7 @@ public partial class ExportForm : Form
             if (_exportWriteLogFile)
             {
                 logFile = Path.Combine(OutputLocationLogs, "LogFile" + Guid.NewGuid().ToString().Substring(0, 3) + ".txt");
-                logFile = logFile.Replace("\\\\", "\\");
+                logFile = logFile.Substring(0, 2) + logFile.Substring(2).Replace("\\\\", "\\");
                 try { File.WriteAllText(logFile, "Start Logging...", VCardLineFolder.Utf8NoBom); }
                 catch { }
             }
@@ -268,10 +270,13 @@ public partial class ExportForm : Form
 
             AppLogger.Info("Export profile: " + Program.ExportCompatibilityPreset + ", multi-value sep: " + Program.ExportMultiValueSeparator);
 
-            Thread th = new Thread(ExportVCards);
-            th.Start();
+            exportThread = new Thread(ExportVCards);
+            exportThread.Start();
         }
-        catch { }
+        catch (Exception ex)
+        {
+            MessageBox.Show("Export failed." + Environment.NewLine + ex.Message);
+        }
     }
 
     private void ExportVCards()
@@ -695,6 +700,7 @@ public partial class ExportForm : Form
                         File.AppendAllText(logFile, Environment.NewLine + ex.ToString(), VCardLineFolder.Utf8NoBom);
                 }
                 catch { }
+                MessageBox.Show("Export failed." + Environment.NewLine + ex.Message);
             }
         }
 
@@ -1055,14 +1061,20 @@ public partial class ExportForm : Form
                 if (!System.IO.Directory.Exists(TempDir)) System.IO.Directory.CreateDirectory(TempDir);
                 contact.Save(fileName, ContactSaveFormat.VCard);
                 var reshapedFile = WriteReshapedVCard(TempDir, fileName, obj);
-                System.IO.File.Copy(reshapedFile, obj.FileName, true);
                 try
                 {
-                    System.IO.File.Delete(fileName);
-                    System.IO.File.Delete(reshapedFile);
+                    System.IO.File.Copy(reshapedFile, obj.FileName, true);
                 }
-                catch
+                finally
                 {
+                    try
+                    {
+                        System.IO.File.Delete(fileName);
+                        System.IO.File.Delete(reshapedFile);
+                    }
+                    catch
+                    {
+                    }
                 }
             }
 
@@ -1182,7 +1194,7 @@ public partial class ExportForm : Form
         AppendVCardLine(sb, "NICKNAME", EscapeVCardValue(obj.NickName));
         AppendVCardLine(sb, "BDAY", FormatVCardDate(obj.Birthday));
         AppendVCardLine(sb, "ANNIVERSARY", FormatVCardDate(obj.Anniversary));
-        AppendVCardLine(sb, "CATEGORIES", EscapeVCardValue(obj.Categories));
+        AppendVCardLine(sb, "CATEGORIES", string.Join(",", (obj.Categories ?? string.Empty).Split(',').Select(EscapeVCardValue)));
         AppendVCardLine(sb, "GENDER", EscapeVCardValue(obj.Gender));
         AppendVCardLine(sb, "X-SPOUSE", EscapeVCardValue(obj.Spouse));
         AppendVCardLine(sb, "X-CHILDREN", EscapeVCardValue(obj.Children));

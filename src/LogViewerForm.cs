@@ -140,7 +140,10 @@ namespace ExcelCsvToVCard
                         File.WriteAllText(sfd.FileName, txtLogContent.Text ?? string.Empty, ExcelCsvToVCard.VCardLineFolder.Utf8NoBom);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unable to save the log." + Environment.NewLine + ex.Message);
+            }
         }
 
         private void BtnClear_Click(object sender, EventArgs e)

@@ -509,7 +509,10 @@ namespace ExcelCsvToVCard
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Unable to show the loaded file." + Environment.NewLine + ex.Message);
+            }
         }
 
         private delegate void _SetValue(int x, DataGridViewComboBoxColumn cmb);
@@ -1399,6 +1402,7 @@ namespace ExcelCsvToVCard
 
             try
             {
+                picContactPhoto.Image?.Dispose();
                 DataRow selectedRow = GetSelectedSourceRow();
                 string photoPath = GetMappedValue(selectedRow, "PhotoPath", "Photo");
 
@@ -1769,7 +1773,8 @@ namespace ExcelCsvToVCard
         private string UnescapeMapValue(string value)
         {
             if (value == null) return string.Empty;
-            return value.Replace("\\t", "\t").Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\\\", "\\");
+            return System.Text.RegularExpressions.Regex.Replace(value, @"\\([\\trn])",
+                m => m.Value == "\\t" ? "\t" : m.Value == "\\r" ? "\r" : m.Value == "\\n" ? "\n" : "\\");
         }
 
         private void SetupEasyMappingUI()
@@ -1971,7 +1976,7 @@ namespace ExcelCsvToVCard
 
         private CustomFieldConfig PromptCustomFieldConfig()
         {
-            Form dialog = new Form();
+            using Form dialog = new Form();
             dialog.Text = "Add Custom vCard Field";
             dialog.StartPosition = FormStartPosition.CenterParent;
             dialog.FormBorderStyle = FormBorderStyle.FixedDialog;

@@ -25,7 +25,7 @@ namespace ExcelCsvToVCard.Tests
         /// The main window after its Load, with the start-up action that Load queues already run.
         /// Not disposed: disposing a loaded main window refreshes its right tabs half torn down.
         /// </summary>
-        private static MainForm StartedMainForm()
+        internal static MainForm StartedMainForm()
         {
             MainForm form = new MainForm();
             _ = form.Handle;
@@ -74,41 +74,33 @@ namespace ExcelCsvToVCard.Tests
         {
             string path = Path.Combine(TestSupport.NewTempDir(), "people.csv");
             File.WriteAllText(path, "Name;Email;Mobile\n\"Berg; Anna\";anna@example.com;555-0100\nCarl Dahl;carl@example.com\n", new UTF8Encoding(true));
-            Program.ExcelFileName = path;
-            using (MainForm form = new MainForm())
-            {
-                TestSupport.Call(form, "OpenFile");
+            MainForm form = LoadedMainForm(path);
 
-                Assert.Equal(new[] { "Name", "Email", "Mobile" }, ColumnNames());
-                Assert.Equal("Berg; Anna", Program.dtt.Rows[0]["Name"]);
-                Assert.Contains(Program.lstMapping, m => m.ExcelColumn == "Email" && m.VCardColumn == "EmailAddress");
-                Assert.Equal("Delimiter: Semicolon | Encoding: UTF-8 (BOM) | Header: Yes | Rows: 2 | Mapped: 3 | Unmapped: 0 | Duplicates: 0",
-                    TestSupport.Get<Label>(form, "lblDataStats").Text);
-                Assert.Equal(DBNull.Value, Program.dtt.Rows[1]["Mobile"]);
+            Assert.Equal(new[] { "Name", "Email", "Mobile" }, ColumnNames());
+            Assert.Equal("Berg; Anna", Program.dtt.Rows[0]["Name"]);
+            Assert.Contains(Program.lstMapping, m => m.ExcelColumn == "Email" && m.VCardColumn == "EmailAddress");
+            Assert.Equal("Delimiter: Semicolon | Encoding: UTF-8 (BOM) | Header: Yes | Rows: 2 | Mapped: 3 | Unmapped: 0 | Duplicates: 0",
+                TestSupport.Get<Label>(form, "lblDataStats").Text);
+            Assert.Equal(DBNull.Value, Program.dtt.Rows[1]["Mobile"]);
 
-                ExportPreferences.Current.FirstRowHeader = false;
-                TestSupport.Call(form, "OpenFile");
+            ExportPreferences.Current.FirstRowHeader = false;
+            TestSupport.Call(form, "OpenFile");
 
-                Assert.Equal(new[] { "Column 1", "Column 2", "Column 3" }, ColumnNames());
-                Assert.Equal(new object[] { "Carl Dahl", "carl@example.com", DBNull.Value }, Program.dtt.Rows[2].ItemArray);
-            }
+            Assert.Equal(new[] { "Column 1", "Column 2", "Column 3" }, ColumnNames());
+            Assert.Equal(new object[] { "Carl Dahl", "carl@example.com", DBNull.Value }, Program.dtt.Rows[2].ItemArray);
         }
 
         [Fact]
         public void OpenExcelWorkbook()
         {
-            Program.ExcelFileName = TestSupport.DataFile("contacts.xlsx");
-            using (MainForm form = new MainForm())
-            {
-                TestSupport.Call(form, "OpenFile");
+            MainForm form = LoadedMainForm(TestSupport.DataFile("contacts.xlsx"));
 
-                Assert.Equal("Contacts", Program.selectedSheet);
-                Assert.Equal(new[] { "First Name", "Last Name", "Email", "Mobile", "Company" }, ColumnNames());
-                Assert.Equal(new object[] { "Eva", "Ek", "eva@example.com", null, "Ek & Co" },
-                    Program.dtt.Rows[2].ItemArray.Select(v => v is System.DBNull ? null : v).ToArray());
-                Assert.Equal("Total Rows: 3 | Mapped fields: 5 | Unmapped columns: 0 | Duplicates: 0",
-                    TestSupport.Get<Label>(form, "lblDataStats").Text);
-            }
+            Assert.Equal("Contacts", Program.selectedSheet);
+            Assert.Equal(new[] { "First Name", "Last Name", "Email", "Mobile", "Company" }, ColumnNames());
+            Assert.Equal(new object[] { "Eva", "Ek", "eva@example.com", null, "Ek & Co" },
+                Program.dtt.Rows[2].ItemArray.Select(v => v is System.DBNull ? null : v).ToArray());
+            Assert.Equal("Total Rows: 3 | Mapped fields: 5 | Unmapped columns: 0 | Duplicates: 0",
+                TestSupport.Get<Label>(form, "lblDataStats").Text);
         }
 
         [Fact]
@@ -143,6 +135,7 @@ namespace ExcelCsvToVCard.Tests
                     MobileTelephoneNumber = "555-0100",
                     CompanyName = "Nordic, AB",
                     Birthday = "1980-04-02",
+                    Categories = "Friends, Work",
                     FileName = Path.Combine(dir, "anna.vcf")
                 };
 
@@ -151,8 +144,13 @@ namespace ExcelCsvToVCard.Tests
                 Assert.Equal(new[]
                 {
                     "BEGIN:VCARD", "VERSION:3.0", "N:Berg;Anna;;;", "FN:Anna Berg", "ORG:Nordic\\, AB",
-                    "TEL;TYPE=CELL:555-0100", "EMAIL;TYPE=INTERNET:anna@example.com", "BDAY:1980-04-02", "END:VCARD"
+                    "TEL;TYPE=CELL:555-0100", "EMAIL;TYPE=INTERNET:anna@example.com", "BDAY:1980-04-02",
+                    "CATEGORIES:Friends,Work", "END:VCARD"
                 }, File.ReadAllLines(contact.FileName));
+
+                contact.FileName = Path.Combine(dir, "missing", "anna.vcf");
+                Assert.False((bool)TestSupport.Call(form, "ExtractVCard", contact));
+                Assert.Equal(new[] { Path.Combine(dir, "anna.vcf") }, Directory.GetFiles(dir, "*.vcf", SearchOption.AllDirectories));
             }
         }
 
@@ -190,6 +188,7 @@ namespace ExcelCsvToVCard.Tests
             Assert.Equal("555-0100", PreviewValue(form, "Other phone"));
             Assert.Equal("27AAA", PreviewValue(form, "X-GST-NUMBER"));
             Assert.Contains("Custom Fields: 1", TestSupport.Get<Label>(form, "lblInfoRequired").Text);
+            Assert.Equal("C:\\temp\\new\tcol", TestSupport.Call(form, "UnescapeMapValue", TestSupport.Call(form, "EscapeMapValue", "C:\\temp\\new\tcol")));
 
             DataGridView source = TestSupport.Get<DataGridView>(form, "dataGridView2");
             source.Sort(source.Columns["Name"], System.ComponentModel.ListSortDirection.Descending);
@@ -233,7 +232,8 @@ namespace ExcelCsvToVCard.Tests
 
         /// <summary>
         /// Exports a single .vcf into a folder that does not exist: the rows are exported into memory,
-        /// then writing the file fails, so the export ends before its closing message box.
+        /// then writing the file fails and the export says so in a message box (Mono's MessageBoxForm), closed here.
+        /// A second click while the export runs must not start another one on the same buffer.
         /// </summary>
         private static string ExportIntoMissingFolder(ExportForm form, string dir)
         {
@@ -241,8 +241,13 @@ namespace ExcelCsvToVCard.Tests
             TestSupport.Get<TextBox>(form, "txtOutput").Text = Path.Combine(dir, "missing");
             TestSupport.Set(form, "tempFolder", dir + Path.DirectorySeparatorChar);
             TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
-            for (int wait = 0; wait < 200 && !AppLogger.ReadCurrentLog().Contains("Export failed"); wait++)
-                System.Threading.Thread.Sleep(50);
+            TestSupport.Call(form, "btnExport_Click", null, EventArgs.Empty);
+            Form failure = null;
+            for (int wait = 0; wait < 200 && failure == null; wait++, System.Threading.Thread.Sleep(50))
+                failure = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+            Assert.NotNull(failure);
+            failure.Invoke(new Action(failure.Close));
+            Assert.Contains("Export failed", AppLogger.ReadCurrentLog());
             return TestSupport.Get<StringBuilder>(form, "sbSingleVCard").ToString();
         }
 

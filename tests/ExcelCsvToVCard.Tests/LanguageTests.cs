@@ -31,20 +31,19 @@ namespace ExcelCsvToVCard.Tests
             Assert.Equal("No such text", LanguageLoader.returnLanguageText("No such text"));
 
             // The main window switches when the dialog closes, before a file is loaded; later the Language menu switches again.
-            using (MainForm main = new MainForm())
-            {
-                TestSupport.Call(main, "ChangeLanguage");
-                Program.ExcelFileName = Path.Combine(TestSupport.NewTempDir(), "contacts.csv");
-                File.WriteAllText(Program.ExcelFileName, "Name;Email\nAnna Berg;anna@example.com\n");
-                TestSupport.Call(main, "OpenFile");
-                ToolStripItem french = TestSupport.Get<ToolStripDropDownButton>(main, "toolStripDropDownButton1").DropDownItems
-                    .Cast<ToolStripItem>().Single(i => i.Text == "French");
-                french.PerformClick();
+            MainForm main = JobTests.StartedMainForm();
+            TestSupport.Get<Timer>(main, "timer1").Enabled = false;
+            TestSupport.Call(main, "ChangeLanguage");
+            Program.ExcelFileName = Path.Combine(TestSupport.NewTempDir(), "contacts.csv");
+            File.WriteAllText(Program.ExcelFileName, "Name;Email\nAnna Berg;anna@example.com\n");
+            TestSupport.Call(main, "OpenFile");
+            ToolStripItem french = TestSupport.Get<ToolStripDropDownButton>(main, "toolStripDropDownButton1").DropDownItems
+                .Cast<ToolStripItem>().Single(i => i.Text == "French");
+            french.PerformClick();
 
-                Assert.Equal("Ouvrir un fichier", TestSupport.Get<ToolStripButton>(main, "btnAddFile").Text);
-                Assert.Equal("File: contacts.csv", TestSupport.Get<Label>(main, "lblExcelFile").Text);
-                Assert.Contains("Rows: 1 |", TestSupport.Get<Label>(main, "lblDataStats").Text);
-            }
+            Assert.Equal("Ouvrir un fichier", TestSupport.Get<ToolStripButton>(main, "btnAddFile").Text);
+            Assert.Equal("File: contacts.csv", TestSupport.Get<Label>(main, "lblExcelFile").Text);
+            Assert.Contains("Rows: 1 |", TestSupport.Get<Label>(main, "lblDataStats").Text);
         }
 
         [Fact]
