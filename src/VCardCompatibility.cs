@@ -318,19 +318,17 @@ namespace ExcelCsvToVCard
             }
             if (rest.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) >= 0) return rest;
 
-            string typed = TypeBareParams(rest, p);
-            if (typed != rest)
-                return typed;
-
-            if (!string.IsNullOrEmpty(defaultType) && !defaultType.Equals("AUTO", StringComparison.OrdinalIgnoreCase))
-                return rest + ";TYPE=" + FormatTypeToken(defaultType, p);
-
-            return rest;
+            bool useDefault = !string.IsNullOrEmpty(defaultType) && !defaultType.Equals("AUTO", StringComparison.OrdinalIgnoreCase);
+            return TypeBareParams(rest, useDefault ? defaultType : null, p);
         }
 
-        private static string TypeBareParams(string parameters, VCardExportLineProfile p)
+        /// <summary>Bare parameters (2.1 style) become TYPE= ones; with none, the default type is added if there is one.</summary>
+        private static string TypeBareParams(string parameters, string defaultType, VCardExportLineProfile p)
         {
-            return Regex.Replace(parameters, @";([A-Za-z0-9\-]+)(?=;|$)", m => ";TYPE=" + FormatTypeToken(m.Groups[1].Value, p));
+            string typed = Regex.Replace(parameters, @";([A-Za-z0-9\-]+)(?=;|$)", m => ";TYPE=" + FormatTypeToken(m.Groups[1].Value, p));
+            if (typed == parameters && !string.IsNullOrEmpty(defaultType))
+                typed += ";TYPE=" + FormatTypeToken(defaultType, p);
+            return typed;
         }
 
         private static string FormatTypeToken(string token, VCardExportLineProfile p)
@@ -346,10 +344,7 @@ namespace ExcelCsvToVCard
             if (p.UseOutlookShortTelSyntax)
                 return "EMAIL:" + value;
             if (namePart.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) < 0)
-            {
-                string typed = TypeBareParams(namePart, p);
-                return (typed != namePart ? typed : namePart + ";TYPE=" + FormatTypeToken(p.EmailParamType, p)) + ":" + value;
-            }
+                return TypeBareParams(namePart, p.EmailParamType, p) + ":" + value;
             return namePart + ":" + value;
         }
 
@@ -364,10 +359,7 @@ namespace ExcelCsvToVCard
                 return shortened + ":" + value;
             }
             if (namePart.IndexOf("TYPE=", StringComparison.OrdinalIgnoreCase) < 0)
-            {
-                string typed = TypeBareParams(namePart, p);
-                return (typed != namePart ? typed : namePart + ";TYPE=" + FormatTypeToken(typeTok, p)) + ":" + value;
-            }
+                return TypeBareParams(namePart, typeTok, p) + ":" + value;
             return namePart + ":" + value;
         }
     }
